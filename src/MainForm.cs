@@ -5,7 +5,6 @@ using CopyDamagedData.Components;
 using CommonLibrary.BaseForms;
 using CommonLibrary.BaseClasses;
 using CommonLibrary.Components.Steps;
-using CopyDamagedData.Forms;
 using CommonLibrary.Classes;
 using CopyDamagedData.Properties;
 using CopyDamagedData.Classes.CanBeTranslated;

@@ -1,0 +1,6 @@
+namespace CopyDamagedData.Classes.CanBeTranslated
+{
+    public class CopyPreset
+    {
+    }
+}
