@@ -298,7 +298,7 @@ namespace CommonLibrary.Components.Steps
         public ucWelcomeStep()
         {
             StepTitle = StringTranslator.Translate("Welcome");
-            Add(new Label { Text = "This wizard copies files from damaged media." });
+            Add(new Label { Text = "Copies files from damaged media." });
         }
     }
 
