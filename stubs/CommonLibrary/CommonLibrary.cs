@@ -1,11 +1,10 @@
-// Stand-in for the maker's CommonLibrary, written anew from what src/ calls.
+// Plain stand-in for the maker's CommonLibrary: the members that src/ calls, each doing its work in the plainest way.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Security.Cryptography;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using CommonLibrary.BaseClasses;
@@ -140,7 +139,7 @@ namespace CommonLibrary.BaseForms
     {
         public WizardControl Wizard { get; } = new WizardControl();
 
-        public string ProgrammSettingsRSAKey { set => ucRegistrationStep.PublicKey = value; }
+        public string ProgrammSettingsRSAKey { get; set; }
 
         public BaseWizardForm()
         {
@@ -171,28 +170,24 @@ namespace CommonLibrary.Components
 {
     public class WizardControl : UserControl
     {
-        private Stack<ucStep> path = new Stack<ucStep>();
         private Label head = new Label { Dock = DockStyle.Top, Height = 60 };
-        private LinkLabel home = new LinkLabel { Text = "Home", Dock = DockStyle.Right, BackColor = Color.Transparent };
-        private Panel area = new Panel { Dock = DockStyle.Fill, Padding = new Padding(8) };
-        private Label bottom = new Label { Dock = DockStyle.Fill };
-        private Button back = new Button { Text = "< Back", Dock = DockStyle.Right };
-        private Button next = new Button { Text = "Next >", Dock = DockStyle.Right };
-        private Color dark, light;
+        private Panel area = new Panel { Dock = DockStyle.Fill };
+        private Label bottom = new Label { Dock = DockStyle.Bottom };
+        private Button next = new Button { Text = "Next >", Dock = DockStyle.Bottom };
 
         public List<ucStep> Steps { get; } = new List<ucStep>();
 
         public ucStep CurrentStep { get; private set; }
 
-        public Color HomeLinkColor { set => home.LinkColor = value; }
+        public Color HomeLinkColor { get; set; }
 
         public Color StepBackground { set => area.BackColor = value; }
 
         public Image StepControlBackgroundImage { set => area.BackgroundImage = value; }
 
-        public Color StepControlsBorderColorDark { set => dark = value; }
+        public Color StepControlsBorderColorDark { get; set; }
 
-        public Color StepControlsBorderColorLight { set => light = value; }
+        public Color StepControlsBorderColorLight { get; set; }
 
         public Image StepHeadBackgroundImage { set => head.BackgroundImage = value; }
 
@@ -201,26 +196,11 @@ namespace CommonLibrary.Components
         public WizardControl()
         {
             Dock = DockStyle.Fill;
-            head.Controls.Add(home);
-            Panel foot = new Panel { Dock = DockStyle.Bottom, Height = 30 };
-            foot.Controls.AddRange(new Control[] { bottom, back, next, new Button { Text = "Cancel", Dock = DockStyle.Right } });
-            Controls.AddRange(new Control[] { area, foot, head });
-            foot.Controls[3].Click += (s, e) => FindForm().Close();
-            back.Click += (s, e) => Back();
+            Controls.AddRange(new Control[] { area, bottom, next, head });
             next.Click += (s, e) => Next();
-            home.LinkClicked += (s, e) =>
-            {
-                path.Clear();
-                Open(Steps[0]);
-            };
-            area.Paint += (s, e) => ControlPaint.DrawBorder(e.Graphics, area.ClientRectangle, dark, 1, ButtonBorderStyle.Solid, dark, 1, ButtonBorderStyle.Solid, light, 1, ButtonBorderStyle.Solid, light, 1, ButtonBorderStyle.Solid);
         }
 
-        public void Clear()
-        {
-            Steps.Clear();
-            path.Clear();
-        }
+        public void Clear() => Steps.Clear();
 
         public void AddStep(ucStep step)
         {
@@ -233,15 +213,7 @@ namespace CommonLibrary.Components
         {
             bottom.Text = CurrentStep.CanLeave();
             if (bottom.Text == "")
-            {
-                path.Push(CurrentStep);
                 Open(Steps.Find(step => step.GetType() == CurrentStep.NextStep));
-            }
-        }
-
-        public void Back()
-        {
-            Open(path.Pop());
         }
 
         private void Open(ucStep step)
@@ -251,7 +223,6 @@ namespace CommonLibrary.Components
             step.Dock = DockStyle.Fill;
             head.Text = step.StepTitle + "\n" + step.StepTitleDescription;
             bottom.Text = step.StepBottomText;
-            back.Enabled = path.Count > 0;
             next.Enabled = step.NextStep != null;
             step.LoadStep();
         }
@@ -279,90 +250,35 @@ namespace CommonLibrary.Components.Steps
         /// </summary>
         public virtual string CanLeave() => null;
 
-        internal void LoadStep()
-        {
-            OnLoadStep?.Invoke(this);
-        }
-
-        protected T Add<T>(T control) where T : Control
-        {
-            control.Dock = DockStyle.Top;
-            Controls.Add(control);
-            control.BringToFront();
-            return control;
-        }
+        internal void LoadStep() => OnLoadStep?.Invoke(this);
     }
 
     public class ucWelcomeStep : ucStep
     {
         public ucWelcomeStep()
         {
-            StepTitle = StringTranslator.Translate("Welcome");
-            Add(new Label { Text = "Copies files from damaged media." });
+            StepTitle = "Welcome";
+            StepTitleDescription = "This wizard copies files from damaged media.";
         }
     }
 
-    public class RegistrationSettings : BaseSettings<RegistrationSettings>
-    {
-        public string UserName { get; set; }
-
-        public string Key { get; set; }
-    }
-
+    /// <summary>
+    /// The licence check: this stand-in accepts no key, so the wizard stops here
+    /// </summary>
     public class ucRegistrationStep : ucStep
     {
-        internal static string PublicKey;
-        private Label state = new Label();
-        private bool registered;
-
         public ucRegistrationStep()
         {
-            StepTitle = StringTranslator.Translate("Registration");
-            Add(state).Text = "Price: " + _ProgrammResourse.ProgrammPrice;
-            Add(new Label { Text = "Name, key:" });
-            TextBox name = Add(new TextBox());
-            TextBox key = Add(new TextBox());
-            Add(new Button { Text = "Register" }).Click += (s, e) => Register(name.Text, key.Text);
-            Check(RegistrationSettings.GetSettings().UserName, RegistrationSettings.GetSettings().Key);
+            StepTitle = "Registration";
+            StepTitleDescription = "Price: " + _ProgrammResourse.ProgrammPrice;
         }
 
-        public void Register(string userName, string key)
-        {
-            state.Text = "The name or key is wrong";
-            if (Check(userName, key))
-            {
-                RegistrationSettings.GetSettings().UserName = userName;
-                RegistrationSettings.GetSettings().Key = key;
-                RegistrationSettings.GetSettings().Save();
-            }
-        }
-
-        public override string CanLeave() => registered ? null : "Please register the program";
-
-        /// <summary>
-        /// Licence check: the key is the RSA signature (SHA1) of the name
-        /// </summary>
-        private bool Check(string userName, string key)
-        {
-            try
-            {
-                RSACryptoServiceProvider rsa = new RSACryptoServiceProvider();
-                rsa.FromXmlString(PublicKey);
-                registered = rsa.VerifyData(System.Text.Encoding.UTF8.GetBytes(userName), "SHA1", Convert.FromBase64String(key));
-            }
-            catch (Exception)
-            {
-                // No key, no name or no Base64
-            }
-            if (registered)
-                state.Text = "Registered to " + userName;
-            return registered;
-        }
+        public override string CanLeave() => "Please register the program";
     }
 
     public class ucExplorerStep<T> : ucStep where T : FileItem, new()
     {
-        private TreeView tree = new TreeView { Dock = DockStyle.Fill };
+        private TextBox paths = new TextBox { Multiline = true, Dock = DockStyle.Fill };
         private string searchPattern;
 
         public List<T> Files { get; } = new List<T>();
@@ -372,66 +288,38 @@ namespace CommonLibrary.Components.Steps
         public ucExplorerStep(bool multiSelect, bool foldersOnly, string searchPattern)
         {
             this.searchPattern = searchPattern;
-            StepTitle = StringTranslator.Translate("Step 1 of 5: Files");
-            tree.CheckBoxes = multiSelect;
-            tree.BeforeExpand += (s, e) =>
-            {
-                DirectoryInfo folder = (DirectoryInfo)e.Node.Tag;
-                if (e.Node.Nodes[0].Tag == null)
-                    AddNodes(e.Node.Nodes, () => folder.GetDirectories().Concat<FileSystemInfo>(foldersOnly ? new FileInfo[0] : folder.GetFiles(searchPattern)));
-            };
-            AddNodes(tree.Nodes, () => DriveInfo.GetDrives().Select(drive => drive.RootDirectory));
-            Controls.Add(tree);
+            StepTitle = "Step 1 of 5: Files";
+            StepTitleDescription = "Type the files and folders to copy, one a line";
+            Controls.Add(paths);
         }
 
         public override string CanLeave()
         {
             Files.Clear();
-            Files.AddRange(All(tree.Nodes)
-                .Where(node => tree.CheckBoxes ? node.Checked : node.IsSelected)
-                .SelectMany(node => node.Tag is DirectoryInfo folder ? folder.GetFiles(searchPattern, SearchOption.AllDirectories) : new[] { (FileInfo)node.Tag })
-                .GroupBy(file => file.FullName)
-                .Select(files => new T { FullPath = files.Key, Size = files.First().Length }));
+            Files.AddRange(paths.Lines
+                .SelectMany(path => Directory.Exists(path) ? Directory.GetFiles(path, searchPattern, SearchOption.AllDirectories) : new[] { path })
+                .Where(File.Exists).Select(Path.GetFullPath).Distinct()
+                .Select(path => new T { FullPath = path, Size = new FileInfo(path).Length }));
             return Files.Count == 0 ? "Select the files to copy" : null;
-        }
-
-        private static IEnumerable<TreeNode> All(TreeNodeCollection nodes) => nodes.Cast<TreeNode>().SelectMany(node => All(node.Nodes).Prepend(node));
-
-        private static void AddNodes(TreeNodeCollection nodes, Func<IEnumerable<FileSystemInfo>> infos)
-        {
-            nodes.Clear();
-            try
-            {
-                foreach (FileSystemInfo info in infos())
-                    nodes.Add(new TreeNode(info.Name, info is DirectoryInfo ? new[] { new TreeNode() } : new TreeNode[0]) { Tag = info });
-            }
-            catch (Exception)
-            {
-                // A folder that can't be read stays empty
-            }
         }
     }
 
     public class ucTargetFolderStep : ucStep
     {
-        private TextBox folder = new TextBox();
-        private bool mustBeEmpty;
+        private TextBox folder = new TextBox { Dock = DockStyle.Top };
 
         public ucTargetFolderStep(bool showNewFolderButton, bool mustBeEmpty)
         {
-            this.mustBeEmpty = mustBeEmpty;
-            StepTitle = StringTranslator.Translate("Step 2 of 5: Target folder");
-            Add(folder).Text = TargetFolderSettings.GetSettings().TargetFolder;
-            FolderBrowserDialog dialog = new FolderBrowserDialog { ShowNewFolderButton = showNewFolderButton };
-            Add(new Button { Text = "Browse..." }).Click += (s, e) => folder.Text = dialog.ShowDialog() == DialogResult.OK ? dialog.SelectedPath : folder.Text;
+            StepTitle = "Step 2 of 5: Target folder";
+            StepTitleDescription = "Type the folder to copy to";
+            folder.Text = TargetFolderSettings.GetSettings().TargetFolder;
+            Controls.Add(folder);
         }
 
         public override string CanLeave()
         {
             if (folder.Text.Trim() == "")
                 return "Select the target folder";
-            if (mustBeEmpty && Directory.Exists(folder.Text) && Directory.EnumerateFileSystemEntries(folder.Text).Any())
-                return "The target folder must be empty";
             TargetFolderSettings.GetSettings().TargetFolder = folder.Text;
             TargetFolderSettings.GetSettings().Save();
             return null;
