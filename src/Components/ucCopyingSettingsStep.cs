@@ -1,3 +1,4 @@
+using System.Windows.Forms;
 using CommonLibrary.Components.Steps;
 using CopyDamagedData.Classes.CanBeTranslated;
 
@@ -5,6 +6,16 @@ namespace CopyDamagedData.Components
 {
     public class ucCopyingSettingsStep : ucStep
     {
-        public CopyPreset GetPreset() => null;
+        private ComboBox presets = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Dock = DockStyle.Top };
+
+        public ucCopyingSettingsStep()
+        {
+            presets.Items.AddRange(CopyPreset.Presets);
+            presets.SelectedIndex = Settings.GetSettings().SelectedPreset;
+            presets.SelectedIndexChanged += (s, e) => Settings.GetSettings().SelectedPreset = presets.SelectedIndex;
+            Controls.Add(presets);
+        }
+
+        public CopyPreset GetPreset() => (CopyPreset)presets.SelectedItem;
     }
 }

@@ -250,7 +250,7 @@ namespace CommonLibrary.Components.Steps
         /// </summary>
         public virtual string CanLeave() => null;
 
-        internal void LoadStep() => OnLoadStep?.Invoke(this);
+        public virtual void LoadStep() => OnLoadStep?.Invoke(this);
     }
 
     public class ucWelcomeStep : ucStep
@@ -328,8 +328,17 @@ namespace CommonLibrary.Components.Steps
 
     public class ucFinishStep : ucStep
     {
+        private Label folder = new Label { Dock = DockStyle.Top };
+
         public event EventHandler ReInitApp;
 
-        public string TargetFolder { get; set; }
+        public string TargetFolder { set => folder.Text = value; }
+
+        public ucFinishStep()
+        {
+            Button again = new Button { Text = "Start again", Dock = DockStyle.Top };
+            again.Click += (s, e) => ReInitApp?.Invoke(this, e);
+            Controls.AddRange(new Control[] { again, folder });
+        }
     }
 }
