@@ -49,7 +49,7 @@ namespace CopyDamagedData.Components
                         Copy(file);
                     Invoke((Action)(() =>
                     {
-                        progress.Value = (int)(1000 * done / Math.Max(FilesSize, 1));
+                        progress.Value = (int)(progress.Maximum * done / Math.Max(FilesSize, 1));
                         list.Items.Add(file.Status + ": " + file.FullPath);
                     }));
                 }
